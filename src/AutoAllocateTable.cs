@@ -897,6 +897,8 @@ namespace TableChairsMaster
                                     if (ErrorFlag) throw new Exception(ErrorLog);
                                 }
                             }
+                            // The new table was added to the rows this loop walks; stop here.
+                            return true;
 
                         
                         

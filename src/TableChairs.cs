@@ -422,16 +422,12 @@ namespace TableChairsMaster
                 return false;
             }
         }
-        /// <summary>
-        /// The parameters arrive as (chair, table) but are passed to the helper as (table, chair).
-        /// Keep that order if either signature changes.
-        /// </summary>
         public bool DeleteChairUser(int vChairId, int vTableId, int vUserId, int vUpdatedBy)
         {
             try
             {
                 ClearErrors();
-                bool vResult = ocTCDB.DeleteChairUser(vTableId, vChairId, vUserId, vUpdatedBy);
+                bool vResult = ocTCDB.DeleteChairUser(vChairId, vTableId, vUserId, vUpdatedBy);
                 if (!vResult)
                 {
                     throw new Exception(ocTCDB.ErrorLog);
