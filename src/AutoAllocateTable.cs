@@ -36,7 +36,9 @@ namespace TableChairsMaster
             ocTC = new TableChairs();
             ocTCJ = new TableChairsJson();
             ocEM = new EventMgnt();
-
+            // StoreOccAndGroupWiseTable is also called on its own, before any AutoAssignTable run.
+            tblTableId = new DataTable();
+            tblTableId.Columns.Add("TableId");
         }
         /// <summary>
         /// Every JSON result has the same two keys: "Success" holds a status code and "data" holds
