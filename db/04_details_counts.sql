@@ -37,6 +37,7 @@ LANGUAGE sql AS $$
     ORDER BY ch."Chair_No", ch."Id";
 $$;
 
+
 -- The chairs of the table held by people the user added (the user's guests and their companions).
 CREATE OR REPLACE FUNCTION "spGetTableDetailsUser"("TableId" bigint, "OccId" bigint, "EventId" bigint,
                                                    "UserId" bigint)
@@ -45,22 +46,12 @@ RETURNS TABLE ("Table_Id" bigint, "Table_Name" text, "ChairId" bigint, "Guest_Id
                "Adult_Status" integer, "Chair_No" integer, "GroupId" bigint, "Group_Name" text,
                "CreatedBy" bigint, "CFirstName" text, "CLastName" text)
 LANGUAGE sql AS $$
-    SELECT t."Id", t."Table_Name", ch."Id", ch."Guest_Id", u."FirstName", u."LastName",
-           t."Table_Type_Id", tt."Table_Type", p."AdultStatus", ch."Chair_No", p."Group_Id",
-           gg."Guest_Group", p."Added_By", cu."FirstName", cu."LastName"
-    FROM "TableChair" ch
-    JOIN "TableMaster" t ON t."Id" = ch."Table_Id"
-    JOIN "EventTable" et ON et."Id" = t."EventTable_Id"
-    JOIN "Person" p ON p."User_Id" = ch."Guest_Id" AND p."Event_Id" = et."Event_Id"
-    LEFT JOIN "Users" u ON u."Id" = ch."Guest_Id"
-    LEFT JOIN "TableType" tt ON tt."Id" = t."Table_Type_Id"
-    LEFT JOIN "GuestGroup" gg ON gg."Id" = p."Group_Id"
-    LEFT JOIN "Users" cu ON cu."Id" = p."Added_By"
-    WHERE t."Id" = "spGetTableDetailsUser"."TableId"
-      AND et."Occ_Id" = "spGetTableDetailsUser"."OccId"
-      AND et."Event_Id" = "spGetTableDetailsUser"."EventId"
-      AND p."Added_By" = "spGetTableDetailsUser"."UserId"
-    ORDER BY ch."Chair_No", ch."Id";
+    SELECT d."Table_Id", d."Table_Name", d."ChairId", d."Guest_Id", d."FirstName", d."LastName",
+           d."Table_Type_Id", d."Table_Type", d."Adult_Status", d."Chair_No", d."GroupId",
+           d."Group_Name", d."CreatedBy", d."CFirstName", d."CLastName"
+    FROM "spGetTableDetailsById"($1, $2, $3) d
+    WHERE d."CreatedBy" = $4
+    ORDER BY d."Chair_No", d."ChairId";
 $$;
 
 -- The chairs of the table held by the user's companions (the user being their guest).
@@ -71,22 +62,13 @@ RETURNS TABLE ("Table_Id" bigint, "Table_Name" text, "ChairId" bigint, "Guest_Id
                "Adult_Status" integer, "Chair_No" integer, "GroupId" bigint, "Group_Name" text,
                "CreatedBy" bigint, "CFirstName" text, "CLastName" text)
 LANGUAGE sql AS $$
-    SELECT t."Id", t."Table_Name", ch."Id", ch."Guest_Id", u."FirstName", u."LastName",
-           t."Table_Type_Id", tt."Table_Type", p."AdultStatus", ch."Chair_No", p."Group_Id",
-           gg."Guest_Group", p."Added_By", cu."FirstName", cu."LastName"
-    FROM "TableChair" ch
-    JOIN "TableMaster" t ON t."Id" = ch."Table_Id"
-    JOIN "EventTable" et ON et."Id" = t."EventTable_Id"
-    JOIN "Person" p ON p."User_Id" = ch."Guest_Id" AND p."Event_Id" = et."Event_Id"
-    LEFT JOIN "Users" u ON u."Id" = ch."Guest_Id"
-    LEFT JOIN "TableType" tt ON tt."Id" = t."Table_Type_Id"
-    LEFT JOIN "GuestGroup" gg ON gg."Id" = p."Group_Id"
-    LEFT JOIN "Users" cu ON cu."Id" = p."Added_By"
-    WHERE t."Id" = "spGetTableDetailsUserCompanion"."TableId"
-      AND et."Occ_Id" = "spGetTableDetailsUserCompanion"."OccId"
-      AND et."Event_Id" = "spGetTableDetailsUserCompanion"."EventId"
-      AND p."Parent_User_Id" = "spGetTableDetailsUserCompanion"."UserId"
-    ORDER BY ch."Chair_No", ch."Id";
+    SELECT d."Table_Id", d."Table_Name", d."ChairId", d."Guest_Id", d."FirstName", d."LastName",
+           d."Table_Type_Id", d."Table_Type", d."Adult_Status", d."Chair_No", d."GroupId",
+           d."Group_Name", d."CreatedBy", d."CFirstName", d."CLastName"
+    FROM "spGetTableDetailsById"($1, $2, $3) d
+    JOIN "Person" p ON p."User_Id" = d."Guest_Id" AND p."Event_Id" = $3
+    WHERE p."Parent_User_Id" = $4
+    ORDER BY d."Chair_No", d."ChairId";
 $$;
 
 -- The people seated at the table (no empty chairs).
@@ -127,124 +109,57 @@ LANGUAGE sql AS $$
       AND et."Event_Id" = "spGetTableCountDataById"."EventId";
 $$;
 
--- Counts for the whole occasion.
-CREATE OR REPLACE FUNCTION "spGetAllUserCount"("OccId" bigint, "EventId" bigint)
-RETURNS TABLE ("TotalCount" bigint, "SeatedCount" bigint, "ExtraChairsCount" bigint,
-               "Babycount" bigint, "Kidcount" bigint, "Adultcount" bigint)
-LANGUAGE sql AS $$
+
+-- The count columns over the people attending the occasion, narrowed to a group, to the people a
+-- user added and to a guest's companions where those are given (NULL: no narrowing).
+-- ExtraChairsCount: empty chairs at the occasion's tables (of the group, where given).
+CREATE TYPE "UserCounts" AS ("TotalCount" bigint, "SeatedCount" bigint, "ExtraChairsCount" bigint,
+                             "Babycount" bigint, "Kidcount" bigint, "Adultcount" bigint);
+
+CREATE OR REPLACE FUNCTION "UserCounts"("OccId" bigint, "EventId" bigint, "GrpId" bigint,
+                                        "AddedBy" bigint, "ParentUserId" bigint)
+RETURNS SETOF "UserCounts" LANGUAGE sql AS $$
     SELECT count(*),
            count(*) FILTER (WHERE a."Seated"),
            (SELECT count(*) FROM "TableChair" ch
             JOIN "TableMaster" t ON t."Id" = ch."Table_Id"
             JOIN "EventTable" et ON et."Id" = t."EventTable_Id"
-            WHERE et."Occ_Id" = "spGetAllUserCount"."OccId"
-              AND et."Event_Id" = "spGetAllUserCount"."EventId"
+            WHERE et."Occ_Id" = $1 AND et."Event_Id" = $2
+              AND ($3 IS NULL OR et."Group_Id" = $3)
               AND ch."Guest_Id" = 0),
            count(*) FILTER (WHERE a."AdultStatus" = 3),
            count(*) FILTER (WHERE a."AdultStatus" = 2),
            count(*) FILTER (WHERE a."AdultStatus" = 1)
     FROM "Attendee" a
-    WHERE a."Occ_Id" = "spGetAllUserCount"."OccId" AND a."Event_Id" = "spGetAllUserCount"."EventId";
+    WHERE a."Occ_Id" = $1 AND a."Event_Id" = $2
+      AND ($3 IS NULL OR a."Group_Id" = $3)
+      AND ($4 IS NULL OR a."Added_By" = $4)
+      AND ($5 IS NULL OR a."Parent_User_Id" = $5);
 $$;
+
+-- Counts for the whole occasion.
+CREATE OR REPLACE FUNCTION "spGetAllUserCount"("OccId" bigint, "EventId" bigint)
+RETURNS SETOF "UserCounts" LANGUAGE sql AS $$ SELECT * FROM "UserCounts"($1, $2, NULL, NULL, NULL) $$;
 
 -- Counts for one group.
 CREATE OR REPLACE FUNCTION "spGetAllUserCountByGroup"("OccId" bigint, "EventId" bigint, "GrpId" bigint)
-RETURNS TABLE ("TotalCount" bigint, "SeatedCount" bigint, "ExtraChairsCount" bigint,
-               "Babycount" bigint, "Kidcount" bigint, "Adultcount" bigint)
-LANGUAGE sql AS $$
-    SELECT count(*),
-           count(*) FILTER (WHERE a."Seated"),
-           (SELECT count(*) FROM "TableChair" ch
-            JOIN "TableMaster" t ON t."Id" = ch."Table_Id"
-            JOIN "EventTable" et ON et."Id" = t."EventTable_Id"
-            WHERE et."Occ_Id" = "spGetAllUserCountByGroup"."OccId"
-              AND et."Event_Id" = "spGetAllUserCountByGroup"."EventId"
-              AND et."Group_Id" = "spGetAllUserCountByGroup"."GrpId"
-              AND ch."Guest_Id" = 0),
-           count(*) FILTER (WHERE a."AdultStatus" = 3),
-           count(*) FILTER (WHERE a."AdultStatus" = 2),
-           count(*) FILTER (WHERE a."AdultStatus" = 1)
-    FROM "Attendee" a
-    WHERE a."Occ_Id" = "spGetAllUserCountByGroup"."OccId"
-      AND a."Event_Id" = "spGetAllUserCountByGroup"."EventId"
-      AND a."Group_Id" = "spGetAllUserCountByGroup"."GrpId";
-$$;
+RETURNS SETOF "UserCounts" LANGUAGE sql AS $$ SELECT * FROM "UserCounts"($1, $2, $3, NULL, NULL) $$;
 
 -- Counts for one group, narrowed to the people the user added (the user's guests and their
--- companions). ExtraChairsCount stays the group's.
+-- companions).
 CREATE OR REPLACE FUNCTION "spGetAllUserCountByGroup_New"("OccId" bigint, "EventId" bigint,
                                                           "GrpId" bigint, "UserId" bigint)
-RETURNS TABLE ("TotalCount" bigint, "SeatedCount" bigint, "ExtraChairsCount" bigint,
-               "Babycount" bigint, "Kidcount" bigint, "Adultcount" bigint)
-LANGUAGE sql AS $$
-    SELECT count(*),
-           count(*) FILTER (WHERE a."Seated"),
-           (SELECT count(*) FROM "TableChair" ch
-            JOIN "TableMaster" t ON t."Id" = ch."Table_Id"
-            JOIN "EventTable" et ON et."Id" = t."EventTable_Id"
-            WHERE et."Occ_Id" = "spGetAllUserCountByGroup_New"."OccId"
-              AND et."Event_Id" = "spGetAllUserCountByGroup_New"."EventId"
-              AND et."Group_Id" = "spGetAllUserCountByGroup_New"."GrpId"
-              AND ch."Guest_Id" = 0),
-           count(*) FILTER (WHERE a."AdultStatus" = 3),
-           count(*) FILTER (WHERE a."AdultStatus" = 2),
-           count(*) FILTER (WHERE a."AdultStatus" = 1)
-    FROM "Attendee" a
-    WHERE a."Occ_Id" = "spGetAllUserCountByGroup_New"."OccId"
-      AND a."Event_Id" = "spGetAllUserCountByGroup_New"."EventId"
-      AND a."Group_Id" = "spGetAllUserCountByGroup_New"."GrpId"
-      AND a."Added_By" = "spGetAllUserCountByGroup_New"."UserId";
-$$;
+RETURNS SETOF "UserCounts" LANGUAGE sql AS $$ SELECT * FROM "UserCounts"($1, $2, $3, $4, NULL) $$;
 
 -- Same as spGetAllUserCountByGroup_New: the people the user added to the group.
 CREATE OR REPLACE FUNCTION "spGetOccUserCountByGroupUserWise"("OccId" bigint, "EventId" bigint,
                                                               "GrpId" bigint, "UserId" bigint)
-RETURNS TABLE ("TotalCount" bigint, "SeatedCount" bigint, "ExtraChairsCount" bigint,
-               "Babycount" bigint, "Kidcount" bigint, "Adultcount" bigint)
-LANGUAGE sql AS $$
-    SELECT count(*),
-           count(*) FILTER (WHERE a."Seated"),
-           (SELECT count(*) FROM "TableChair" ch
-            JOIN "TableMaster" t ON t."Id" = ch."Table_Id"
-            JOIN "EventTable" et ON et."Id" = t."EventTable_Id"
-            WHERE et."Occ_Id" = "spGetOccUserCountByGroupUserWise"."OccId"
-              AND et."Event_Id" = "spGetOccUserCountByGroupUserWise"."EventId"
-              AND et."Group_Id" = "spGetOccUserCountByGroupUserWise"."GrpId"
-              AND ch."Guest_Id" = 0),
-           count(*) FILTER (WHERE a."AdultStatus" = 3),
-           count(*) FILTER (WHERE a."AdultStatus" = 2),
-           count(*) FILTER (WHERE a."AdultStatus" = 1)
-    FROM "Attendee" a
-    WHERE a."Occ_Id" = "spGetOccUserCountByGroupUserWise"."OccId"
-      AND a."Event_Id" = "spGetOccUserCountByGroupUserWise"."EventId"
-      AND a."Group_Id" = "spGetOccUserCountByGroupUserWise"."GrpId"
-      AND a."Added_By" = "spGetOccUserCountByGroupUserWise"."UserId";
-$$;
+RETURNS SETOF "UserCounts" LANGUAGE sql AS $$ SELECT * FROM "UserCounts"($1, $2, $3, $4, NULL) $$;
 
 -- Counts for one group, narrowed to the user's companions (the user being their guest).
 CREATE OR REPLACE FUNCTION "spGetOccUserCountByCompanion"("OccId" bigint, "EventId" bigint,
                                                           "GrpId" bigint, "UserId" bigint)
-RETURNS TABLE ("TotalCount" bigint, "SeatedCount" bigint, "ExtraChairsCount" bigint,
-               "Babycount" bigint, "Kidcount" bigint, "Adultcount" bigint)
-LANGUAGE sql AS $$
-    SELECT count(*),
-           count(*) FILTER (WHERE a."Seated"),
-           (SELECT count(*) FROM "TableChair" ch
-            JOIN "TableMaster" t ON t."Id" = ch."Table_Id"
-            JOIN "EventTable" et ON et."Id" = t."EventTable_Id"
-            WHERE et."Occ_Id" = "spGetOccUserCountByCompanion"."OccId"
-              AND et."Event_Id" = "spGetOccUserCountByCompanion"."EventId"
-              AND et."Group_Id" = "spGetOccUserCountByCompanion"."GrpId"
-              AND ch."Guest_Id" = 0),
-           count(*) FILTER (WHERE a."AdultStatus" = 3),
-           count(*) FILTER (WHERE a."AdultStatus" = 2),
-           count(*) FILTER (WHERE a."AdultStatus" = 1)
-    FROM "Attendee" a
-    WHERE a."Occ_Id" = "spGetOccUserCountByCompanion"."OccId"
-      AND a."Event_Id" = "spGetOccUserCountByCompanion"."EventId"
-      AND a."Group_Id" = "spGetOccUserCountByCompanion"."GrpId"
-      AND a."Parent_User_Id" = "spGetOccUserCountByCompanion"."UserId";
-$$;
+RETURNS SETOF "UserCounts" LANGUAGE sql AS $$ SELECT * FROM "UserCounts"($1, $2, $3, NULL, $4) $$;
 
 -- How many people of the group attend the occasion.
 CREATE OR REPLACE FUNCTION "spGetCount"("OccId" bigint, "EventId" bigint, "GrpId" bigint)
