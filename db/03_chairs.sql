@@ -17,11 +17,7 @@ $$;
 
 -- Same as sp_GetTop1ChairIdByTableId (TCDBHelper.GetTopMostEmptyChairId).
 CREATE OR REPLACE FUNCTION "spGetEmptyChair"("TableId" bigint)
-RETURNS TABLE ("Id" bigint) LANGUAGE sql AS $$
-    SELECT ch."Id" FROM "TableChair" ch
-    WHERE ch."Table_Id" = "spGetEmptyChair"."TableId" AND ch."Guest_Id" = 0
-    ORDER BY ch."Chair_No", ch."Id" LIMIT 1;
-$$;
+RETURNS TABLE ("Id" bigint) LANGUAGE sql AS $$ SELECT * FROM "sp_GetTop1ChairIdByTableId"($1) $$;
 
 CREATE OR REPLACE FUNCTION "spGetChairNo"("ChairId" bigint)
 RETURNS TABLE ("Chair_No" integer) LANGUAGE sql AS $$

@@ -38,38 +38,37 @@ LANGUAGE sql AS $$
 $$;
 
 
--- The chairs of the table held by people the user added (the user's guests and their companions).
-CREATE OR REPLACE FUNCTION "spGetTableDetailsUser"("TableId" bigint, "OccId" bigint, "EventId" bigint,
-                                                   "UserId" bigint)
-RETURNS TABLE ("Table_Id" bigint, "Table_Name" text, "ChairId" bigint, "Guest_Id" bigint,
-               "FirstName" text, "LastName" text, "Table_Type_Id" integer, "Table_Type" text,
-               "Adult_Status" integer, "Chair_No" integer, "GroupId" bigint, "Group_Name" text,
-               "CreatedBy" bigint, "CFirstName" text, "CLastName" text)
-LANGUAGE sql AS $$
-    SELECT d."Table_Id", d."Table_Name", d."ChairId", d."Guest_Id", d."FirstName", d."LastName",
-           d."Table_Type_Id", d."Table_Type", d."Adult_Status", d."Chair_No", d."GroupId",
-           d."Group_Name", d."CreatedBy", d."CFirstName", d."CLastName"
-    FROM "spGetTableDetailsById"($1, $2, $3) d
-    WHERE d."CreatedBy" = $4
-    ORDER BY d."Chair_No", d."ChairId";
-$$;
+-- The chairs of the table held by people the user added (@AddedBy) or by the companions of a guest
+-- user (@ParentUserId), where those are given (NULL: no narrowing); empty chairs left out.
+CREATE TYPE "TableDetailsUser" AS ("Table_Id" bigint, "Table_Name" text, "ChairId" bigint,
+                                   "Guest_Id" bigint, "FirstName" text, "LastName" text,
+                                   "Table_Type_Id" integer, "Table_Type" text,
+                                   "Adult_Status" integer, "Chair_No" integer, "GroupId" bigint,
+                                   "Group_Name" text, "CreatedBy" bigint, "CFirstName" text,
+                                   "CLastName" text);
 
--- The chairs of the table held by the user's companions (the user being their guest).
-CREATE OR REPLACE FUNCTION "spGetTableDetailsUserCompanion"("TableId" bigint, "OccId" bigint,
-                                                            "EventId" bigint, "UserId" bigint)
-RETURNS TABLE ("Table_Id" bigint, "Table_Name" text, "ChairId" bigint, "Guest_Id" bigint,
-               "FirstName" text, "LastName" text, "Table_Type_Id" integer, "Table_Type" text,
-               "Adult_Status" integer, "Chair_No" integer, "GroupId" bigint, "Group_Name" text,
-               "CreatedBy" bigint, "CFirstName" text, "CLastName" text)
-LANGUAGE sql AS $$
+CREATE OR REPLACE FUNCTION "TableDetailsUser"("TableId" bigint, "OccId" bigint, "EventId" bigint,
+                                              "AddedBy" bigint, "ParentUserId" bigint)
+RETURNS SETOF "TableDetailsUser" LANGUAGE sql AS $$
     SELECT d."Table_Id", d."Table_Name", d."ChairId", d."Guest_Id", d."FirstName", d."LastName",
            d."Table_Type_Id", d."Table_Type", d."Adult_Status", d."Chair_No", d."GroupId",
            d."Group_Name", d."CreatedBy", d."CFirstName", d."CLastName"
     FROM "spGetTableDetailsById"($1, $2, $3) d
     JOIN "Person" p ON p."User_Id" = d."Guest_Id" AND p."Event_Id" = $3
-    WHERE p."Parent_User_Id" = $4
+    WHERE ($4 IS NULL OR p."Added_By" = $4)
+      AND ($5 IS NULL OR p."Parent_User_Id" = $5)
     ORDER BY d."Chair_No", d."ChairId";
 $$;
+
+-- The chairs of the table held by people the user added (the user's guests and their companions).
+CREATE OR REPLACE FUNCTION "spGetTableDetailsUser"("TableId" bigint, "OccId" bigint, "EventId" bigint,
+                                                   "UserId" bigint)
+RETURNS SETOF "TableDetailsUser" LANGUAGE sql AS $$ SELECT * FROM "TableDetailsUser"($1, $2, $3, $4, NULL) $$;
+
+-- The chairs of the table held by the user's companions (the user being their guest).
+CREATE OR REPLACE FUNCTION "spGetTableDetailsUserCompanion"("TableId" bigint, "OccId" bigint,
+                                                            "EventId" bigint, "UserId" bigint)
+RETURNS SETOF "TableDetailsUser" LANGUAGE sql AS $$ SELECT * FROM "TableDetailsUser"($1, $2, $3, NULL, $4) $$;
 
 -- The people seated at the table (no empty chairs).
 CREATE OR REPLACE FUNCTION "spGetOccTableDetails"("TableId" bigint, "OccId" bigint, "EventId" bigint)
