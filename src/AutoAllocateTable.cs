@@ -88,6 +88,7 @@ namespace TableChairsMaster
         {
             try
             {
+                ClearErrors();
                 DataTable tblAllocatedList;
                 DataTable tbTempAllocatedList;
                 decimal PendingCount;
@@ -177,8 +178,7 @@ namespace TableChairsMaster
                 int i;
                 // This builds one "name_chairs" entry per table, joined by '|', for example
                 // "Family1_8|Family2_8|Family3_8". StoreOccAndGroupWiseTable splits on '|' and
-                // then '_' and takes parts 0 and 1, so a '|' or '_' inside the group name changes
-                // the split.
+                // then at the last '_', so a '|' inside the group name changes the split.
                 for (i = 1; i <= NoOfTable; i++)
                 {
                     if (i > 1)
@@ -689,7 +689,7 @@ namespace TableChairsMaster
                                 local, vEventId, GroupId);
                     if (!res1)
                     {
-                        throw new Exception(ocEM.ErrorLog);
+                        throw new Exception(ocTC.ErrorLog);
                     }
                 }
                 
@@ -702,7 +702,7 @@ namespace TableChairsMaster
                 
                 if (res == 0)
                 {
-                    if (ocEM.ErrorFlag) throw new Exception(ocEM.ErrorLog);
+                    if (ocTC.ErrorFlag) throw new Exception(ocTC.ErrorLog);
                 }
                 string[] aTblInfo = tablearray.Split('|');
                 if (aTblInfo.Length > 0)
@@ -711,20 +711,20 @@ namespace TableChairsMaster
                     {
                         string aTablenoOfchairs = Convert.ToString(aTblInfo[i]);
                         string[] aTablenoOfchairs1 = aTablenoOfchairs.Split('_');
-                        string TableName = Convert.ToString(aTablenoOfchairs1[0]);
-                        int cNoOfChairs = Convert.ToInt32(aTablenoOfchairs1[1]);
+                        string TableName = aTablenoOfchairs.Substring(0, aTablenoOfchairs.LastIndexOf('_'));
+                        int cNoOfChairs = Convert.ToInt32(aTablenoOfchairs1[aTablenoOfchairs1.Length - 1]);
 
                         var result = ocTC.StoreTableMaster(res, TableName, vEventId, cNoOfChairs, vCreatedBy, local,vTableType);
 
                         if (!result)
                         {
-                            throw new Exception(ocEM.ErrorLog);
+                            throw new Exception(ocTC.ErrorLog);
                         }
                         var vTableId = ocTC.GetTableMasterId(res, TableName, vEventId, cNoOfChairs, vCreatedBy,
                                                     local, vTableType);
                         if (vTableId == 0)
                         {
-                            if (ocEM.ErrorFlag) throw new Exception(ocEM.ErrorLog);
+                            if (ocTC.ErrorFlag) throw new Exception(ocTC.ErrorLog);
                         }
                         //Table add rows
                         tblTableId.Rows.Add(vTableId);

@@ -137,12 +137,13 @@ namespace TableChairsMaster
         }
         /// <summary>
         /// Zero is valid here: it means an error only when ocTCDB.ErrorFlag is also set. A real
-        /// count of 0 with the helper flag clear returns 0 and leaves ErrorFlag as it was.
+        /// count of 0 with the helper flag clear returns 0 and no error.
         /// </summary>
         public int GetCount_New(int vGrpId, int vOccId, int vEventId)
         {
             try
             {
+                ClearErrors();
                 // Starts at 0 so that a zero count is the sentinel the error check below looks
                 // for.
                 int vCnt = 0;
@@ -173,6 +174,7 @@ namespace TableChairsMaster
         {
             try
             {
+                ClearErrors();
                 string vCnt = ocTCDB.GetGroupName(vGroupId, vEventId);
                 if (vCnt == "")
                 {
@@ -200,6 +202,7 @@ namespace TableChairsMaster
         {
             try
             {
+                ClearErrors();
                 int vCnt = ocTCDB.GetCountPendingChairByTableId(vTableId);
                 if (vCnt == 0)
                 {
@@ -223,6 +226,7 @@ namespace TableChairsMaster
         {
             try
             {
+                ClearErrors();
                 // A result of 0 is ambiguous: it is either "no chair found" or a failure, and only
                 // ocTCDB.ErrorFlag tells the two apart.
                 int vCnt = ocTCDB.GetChairIdByTableId(vTableId);
@@ -246,6 +250,7 @@ namespace TableChairsMaster
         {
             try
             {
+                ClearErrors();
                 int vCnt = 0;
                 vCnt = ocTCDB.GetCount(vGrpId, vOccId, vEventId);
                 if (vCnt == 0)

@@ -165,7 +165,9 @@ namespace TableChairsMaster.Tests
             Assert.Equal(new[] { "3", "1", "5", "1", "1", "1" }, Counts(tc.GetOccUserCountByGroupUserWise(d.GroupId, d.OccId, d.EventId, d.PlannerId)));
             Assert.Equal(new[] { "2", "0", "5", "1", "1", "0" }, Counts(tc.GetOccUserCountByGroupCompanion(d.GroupId, d.OccId, d.EventId, aAnna[0])));
             Assert.Equal(5, tc.GetCount(d.GroupId, d.OccId, d.EventId));
+            Assert.Null(tc.GetUserToken("7,x"));
             Assert.Equal(4, tc.GetCount_New(d.GroupId, d.OccId, d.EventId));
+            Assert.False(tc.ErrorFlag, "a good count after a failed call on the same instance");
         }
 
         [Fact]
