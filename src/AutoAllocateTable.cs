@@ -711,7 +711,7 @@ namespace TableChairsMaster
                     {
                         string aTablenoOfchairs = Convert.ToString(aTblInfo[i]);
                         string[] aTablenoOfchairs1 = aTablenoOfchairs.Split('_');
-                        string TableName = aTablenoOfchairs.Substring(0, aTablenoOfchairs.LastIndexOf('_'));
+                        string TableName = string.Join("_", aTablenoOfchairs1, 0, aTablenoOfchairs1.Length - 1);
                         int cNoOfChairs = Convert.ToInt32(aTablenoOfchairs1[aTablenoOfchairs1.Length - 1]);
 
                         var result = ocTC.StoreTableMaster(res, TableName, vEventId, cNoOfChairs, vCreatedBy, local,vTableType);
