@@ -46,8 +46,7 @@ namespace TableChairsMaster
         /// </summary>
         private string giveJson(object convertme)
         {
-            string res = JsonConvert.ExportToString(convertme);
-            return res;
+            return JsonConvert.ExportToString(convertme);
         }
         /// <summary>
         /// Clear Errors
@@ -141,7 +140,7 @@ namespace TableChairsMaster
 
                 // The count holds people, not parties: every guest and companion whose party fits
                 // NoOfChair chairs.
-                PendingCount = Convert.ToDecimal(CheckedGuestlist.Rows.Count);
+                PendingCount = CheckedGuestlist.Rows.Count;
                 // This check must stay ahead of the division below. A decimal division by zero
                 // would throw.
                 if (NoOfChair == 0)
@@ -152,7 +151,7 @@ namespace TableChairsMaster
                     return giveJson(obj4);
                 }
 
-                cNoChair = Convert.ToDecimal(NoOfChair);
+                cNoChair = NoOfChair;
                 // For example, 23 seatable people at 10 chairs gives 2.3, which is rounded up to 3
                 // tables.
                 var dNoOfTable = PendingCount / cNoChair;
@@ -167,7 +166,7 @@ namespace TableChairsMaster
                     return giveJson(obj5);
                 }
 
-                NoOfTable = Convert.ToInt32(Math.Ceiling(dNoOfTable));//NoOfTable
+                NoOfTable = Convert.ToInt32(Math.Ceiling(dNoOfTable));
                 var GroupName = ocTC.GetGroupName(vGroupId, vEventId);
                 if (GroupName == "")
                 {
@@ -709,10 +708,9 @@ namespace TableChairsMaster
                 {
                     for (int i = 0; i <= aTblInfo.Length - 1; i++)
                     {
-                        string aTablenoOfchairs = Convert.ToString(aTblInfo[i]);
-                        string[] aTablenoOfchairs1 = aTablenoOfchairs.Split('_');
-                        string TableName = string.Join("_", aTablenoOfchairs1, 0, aTablenoOfchairs1.Length - 1);
-                        int cNoOfChairs = Convert.ToInt32(aTablenoOfchairs1[aTablenoOfchairs1.Length - 1]);
+                        string[] aTablenoOfchairs = aTblInfo[i].Split('_');
+                        string TableName = string.Join("_", aTablenoOfchairs, 0, aTablenoOfchairs.Length - 1);
+                        int cNoOfChairs = Convert.ToInt32(aTablenoOfchairs[aTablenoOfchairs.Length - 1]);
 
                         var result = ocTC.StoreTableMaster(res, TableName, vEventId, cNoOfChairs, vCreatedBy, local,vTableType);
 
@@ -877,9 +875,7 @@ namespace TableChairsMaster
                         { 
                             //Need To Generate New Table
 
-                            string aTableInfo = string.Empty;
-
-                            aTableInfo = GroupName + i + "_" + NoOfChair;
+                            string aTableInfo = GroupName + i + "_" + NoOfChair;
 
                             // Flag 1 extends the existing occasion record instead of storing a new
                             // set of tables.

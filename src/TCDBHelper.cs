@@ -380,7 +380,7 @@ namespace TableChairsMaster
                 // Fractional seconds are dropped, so 10:15:30.750 is stored as 10:15:30. The
                 // string is invariant-ordered, which SQL Server parses the same way regardless of
                 // the client culture.
-                vParam[5].Value = Convert.ToDateTime(vCurrDate).ToString("yyyy-MM-dd HH:mm:ss");
+                vParam[5].Value = vCurrDate.ToString("yyyy-MM-dd HH:mm:ss");
                 ocSql.ExecuteNonQuery(ocSql.connString(), CommandType.StoredProcedure, cSqlStmt, vParam);
 
                 return true;
@@ -455,19 +455,16 @@ namespace TableChairsMaster
                 SqlParameter[] vParam = new SqlParameter[4];
 
                 vParam[0] = new SqlParameter("@EventTableId", SqlDbType.BigInt);
-                // vEventTableId is already an int, so this conversion does nothing. The value
-                // still goes into a BigInt parameter, so ids above the int range cannot be passed
-                // through this method.
-                vParam[0].Value = Convert.ToInt32(vEventTableId);
+                vParam[0].Value = vEventTableId;
 
                 vParam[1] = new SqlParameter("@EventId", SqlDbType.BigInt);
-                vParam[1].Value = Convert.ToInt32(vEventId);
+                vParam[1].Value = vEventId;
 
                 vParam[2] = new SqlParameter("@CreatedBy", SqlDbType.BigInt);
-                vParam[2].Value = Convert.ToInt32(vCreatedBy);
+                vParam[2].Value = vCreatedBy;
 
                 vParam[3] = new SqlParameter("@CreatedOn", SqlDbType.DateTime);
-                vParam[3].Value = Convert.ToDateTime(vCurDate).ToString("yyyy-MM-dd HH:mm:ss");
+                vParam[3].Value = vCurDate.ToString("yyyy-MM-dd HH:mm:ss");
 
                 conn = ocSql.OpenDatabaseConnection();
 
@@ -1263,8 +1260,6 @@ namespace TableChairsMaster
             
             try
             {
-                ClearErrors();
-
                 ClearErrors();
 
 

@@ -144,10 +144,7 @@ namespace TableChairsMaster
             try
             {
                 ClearErrors();
-                // Starts at 0 so that a zero count is the sentinel the error check below looks
-                // for.
-                int vCnt = 0;
-                vCnt = ocTCDB.GetCount_New(vGrpId, vOccId, vEventId);
+                int vCnt = ocTCDB.GetCount_New(vGrpId, vOccId, vEventId);
                 // Only the zero case consults the helper flag, so a nonzero count is returned even
                 // if the helper had flagged an error.
                 if (vCnt == 0)
@@ -251,8 +248,7 @@ namespace TableChairsMaster
             try
             {
                 ClearErrors();
-                int vCnt = 0;
-                vCnt = ocTCDB.GetCount(vGrpId, vOccId, vEventId);
+                int vCnt = ocTCDB.GetCount(vGrpId, vOccId, vEventId);
                 if (vCnt == 0)
                 {
                     if (ocTCDB.ErrorFlag)
