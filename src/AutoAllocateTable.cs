@@ -98,10 +98,10 @@ namespace TableChairsMaster
                 // request changes nothing.
                 if (NoOfChair > 10)
                 {
-                    Dictionary<string, string> obj4 = new Dictionary<string, string>();
-                    obj4.Add("Success", "3");
-                    obj4.Add("data", "No of chairs can not be greater than 10");
-                    return giveJson(obj4);
+                    Dictionary<string, string> oRejected = new Dictionary<string, string>();
+                    oRejected.Add("Success", "3");
+                    oRejected.Add("data", "No of chairs can not be greater than 10");
+                    return giveJson(oRejected);
 
                 }
 
@@ -124,10 +124,10 @@ namespace TableChairsMaster
 
                 if (tblGuestlist.Rows.Count == 0)
                 {
-                    Dictionary<string, string> obj4 = new Dictionary<string, string>();
-                    obj4.Add("Success", "3");
-                    obj4.Add("data", "No Guests Found");
-                    return giveJson(obj4);
+                    Dictionary<string, string> oRejected = new Dictionary<string, string>();
+                    oRejected.Add("Success", "3");
+                    oRejected.Add("data", "No Guests Found");
+                    return giveJson(oRejected);
 
                 }
                 // This also rebuilds tblPenddingGuest, which the loop below appends to. It must
@@ -145,10 +145,10 @@ namespace TableChairsMaster
                 // would throw.
                 if (NoOfChair == 0)
                 {
-                    Dictionary<string, string> obj4 = new Dictionary<string, string>();
-                    obj4.Add("Success", "3");
-                    obj4.Add("data", "No Of Chair Can Not Be 0");
-                    return giveJson(obj4);
+                    Dictionary<string, string> oRejected = new Dictionary<string, string>();
+                    oRejected.Add("Success", "3");
+                    oRejected.Add("data", "No Of Chair Can Not Be 0");
+                    return giveJson(oRejected);
                 }
 
                 cNoChair = NoOfChair;
@@ -160,10 +160,10 @@ namespace TableChairsMaster
                 // party is larger than NoOfChair.
                 if (dNoOfTable == decimal.Zero)
                 {
-                    Dictionary<string, string> obj5 = new Dictionary<string, string>();
-                    obj5.Add("Success", "3");
-                    obj5.Add("data", "Problem In AutoAssign Guest");
-                    return giveJson(obj5);
+                    Dictionary<string, string> oRejected = new Dictionary<string, string>();
+                    oRejected.Add("Success", "3");
+                    oRejected.Add("data", "Problem In AutoAssign Guest");
+                    return giveJson(oRejected);
                 }
 
                 NoOfTable = Convert.ToInt32(Math.Ceiling(dNoOfTable));
@@ -304,27 +304,27 @@ namespace TableChairsMaster
                     {
                         if (ErrorFlag) throw new Exception(ErrorLog);
                     }
-                    Dictionary<string, Object> obj6 = new Dictionary<string, Object>();
-                    obj6.Add("Success", "2");
-                    obj6.Add("data", tblPendding);
-                    return giveJson(obj6);
+                    Dictionary<string, Object> oPending = new Dictionary<string, Object>();
+                    oPending.Add("Success", "2");
+                    oPending.Add("data", tblPendding);
+                    return giveJson(oPending);
                 }
 
                 //All chairs are assigned
-                Dictionary<string, string> obj3 = new Dictionary<string, string>();
-                obj3.Add("Success", "1");
-                obj3.Add("data", "0");
-                return giveJson(obj3);
+                Dictionary<string, string> oAssigned = new Dictionary<string, string>();
+                oAssigned.Add("Success", "1");
+                oAssigned.Add("data", "0");
+                return giveJson(oAssigned);
             }
             catch (Exception ex)
             {
                 //Error
                 cErrorFlag = true;
                 cErrorLog = "AutoAssignTable: " + ex.Message;
-                Dictionary<string, string> obj = new Dictionary<string, string>();
-                obj.Add("Success", "0");
-                obj.Add("data", cErrorLog);
-                return giveJson(obj);
+                Dictionary<string, string> oError = new Dictionary<string, string>();
+                oError.Add("Success", "0");
+                oError.Add("data", cErrorLog);
+                return giveJson(oError);
             }
         }
 
@@ -420,22 +420,22 @@ namespace TableChairsMaster
                     }
                 }
 
-                var tblComp1 = ocGuestNew.GetGuestAttCompanions(vGuestId, cEventId, vOccId,TypeId);
-                if (tblComp1 == null)
+                var tblAttCompanions = ocGuestNew.GetGuestAttCompanions(vGuestId, cEventId, vOccId,TypeId);
+                if (tblAttCompanions == null)
                 {
                     if (ocGuestNew.ErrorFlag) throw new Exception(ocGuestNew.ErrorLog);
                 }
                 //remain to assigned list
-                var list1 = ocGuestNew.GetChairAllocatUser(vOccId, cEventId);
-                if (list1 == null)
+                var tblAllocatedUsers = ocGuestNew.GetChairAllocatUser(vOccId, cEventId);
+                if (tblAllocatedUsers == null)
                 {
                     throw new Exception(ocGuestNew.ErrorLog);
                 }
 
-                foreach (DataRow dr in tblComp1.Rows)
+                foreach (DataRow dr in tblAttCompanions.Rows)
                 {
                     var vUserId = Convert.ToInt32(dr["UserId"]);
-                    DataRow[] dr1 = list1.Select(@"UserId='" + vUserId + @"'");//AllUser NotIn AlloCatedList
+                    DataRow[] dr1 = tblAllocatedUsers.Select(@"UserId='" + vUserId + @"'");//AllUser NotIn AlloCatedList
                     if (dr1.Length == 0)
                         tblComp.Rows.Add(vUserId, Convert.ToInt32(dr["AdultStatus"]));
                 }
@@ -465,8 +465,8 @@ namespace TableChairsMaster
                 PendingUsers.Columns.Add("AdultStatus");
 
                 //remain to assigned list
-                var list1 = ocGuestNew.GetChairAllocatUser(vOccId,vEventId);
-                if (list1 == null)
+                var tblAllocatedUsers = ocGuestNew.GetChairAllocatUser(vOccId,vEventId);
+                if (tblAllocatedUsers == null)
                 {
                     if (ocGuestNew.ErrorFlag) throw new Exception(ocGuestNew.ErrorLog);
                 }
@@ -494,14 +494,14 @@ namespace TableChairsMaster
                         int TypeId=0;
 
                         //Get Guest Id & Type By UserId
-                        var tblGuestIdList1 = ocGuestNew.GetGuestIdAndType(vUserId1);//GuestId & GuestType
-                        if (tblGuestIdList1 == null)
+                        var tblGuestIdList = ocGuestNew.GetGuestIdAndType(vUserId1);//GuestId & GuestType
+                        if (tblGuestIdList == null)
                         {
                             if (ocGuestNew.ErrorFlag) throw new Exception(ocGuestNew.ErrorLog);
                         }
-                        if (tblGuestIdList1.Rows.Count > 0)
+                        if (tblGuestIdList.Rows.Count > 0)
                         {
-                            foreach (DataRow dr2 in tblGuestIdList1.Rows)
+                            foreach (DataRow dr2 in tblGuestIdList.Rows)
                             {
                                 vGuestIdTemp = Convert.ToInt32(dr2["GuestId"]);
                                 TypeId = Convert.ToInt32(dr2["GuestType"]);
@@ -511,7 +511,7 @@ namespace TableChairsMaster
 
                         // A guest who already holds a chair is skipped together with all of their
                         // companions, even companions who are unseated.
-                        DataRow[] dr3 = list1.Select(@"UserId='" + vUserId1 + @"'");//AllUser NotIn AlloCatedList
+                        DataRow[] dr3 = tblAllocatedUsers.Select(@"UserId='" + vUserId1 + @"'");//AllUser NotIn AlloCatedList
                         if (dr3.Length == 0)
                         {
                             PendingUsers.Rows.Add(vUserId1, iAdultStaurs);
@@ -526,7 +526,7 @@ namespace TableChairsMaster
                                 var vUserId2 = Convert.ToInt32(dr2["UserId"]);
 
                                 var iAdultStatus = Convert.ToInt32(dr2["AdultStatus"]);
-                                DataRow[] dr4 = list1.Select(@"UserId='" + vUserId2 + @"'");//AllUser NotIn AlloCatedList
+                                DataRow[] dr4 = tblAllocatedUsers.Select(@"UserId='" + vUserId2 + @"'");//AllUser NotIn AlloCatedList
                                 if (dr4.Length == 0)
                                     PendingUsers.Rows.Add(vUserId2, iAdultStatus);
 
@@ -553,22 +553,22 @@ namespace TableChairsMaster
                             var iAdultStaurs = Convert.ToInt32(dr["AdultStatus"]);
                             int vGuestIdTemp=0;
                             int TypeId=0;
-                            var tblGuestIdList1 = ocGuestNew.GetGuestIdAndType(vUserId1);
-                            if (tblGuestIdList1 == null)
+                            var tblGuestIdList = ocGuestNew.GetGuestIdAndType(vUserId1);
+                            if (tblGuestIdList == null)
                             {
                                 if (ocGuestNew.ErrorFlag) throw new Exception(ocGuestNew.ErrorLog);
                             }
 
-                            if (tblGuestIdList1.Rows.Count > 0)
+                            if (tblGuestIdList.Rows.Count > 0)
                             {
-                                foreach (DataRow dr2 in tblGuestIdList1.Rows)
+                                foreach (DataRow dr2 in tblGuestIdList.Rows)
                                 {
                                     vGuestIdTemp = Convert.ToInt32(dr2["GuestId"]);
                                     TypeId = Convert.ToInt32(dr2["GuestType"]);
 
                                 }
                             }
-                            DataRow[] dr3 = list1.Select(@"UserId='" + vUserId1 + @"'");//AllUser NotIn AlloCatedList
+                            DataRow[] dr3 = tblAllocatedUsers.Select(@"UserId='" + vUserId1 + @"'");//AllUser NotIn AlloCatedList
                             if (dr3.Length == 0)
                             {
                                 PendingUsers.Rows.Add(vUserId1, iAdultStaurs);
@@ -581,7 +581,7 @@ namespace TableChairsMaster
                                 {
                                     var vUserId2 = Convert.ToInt32(dr2["UserId"]);
                                     var iAdultStatus = Convert.ToInt32(dr2["AdultStatus"]);
-                                    DataRow[] dr4 = list1.Select(@"UserId='" + vUserId2 + @"'");//AllUser NotIn AlloCatedList
+                                    DataRow[] dr4 = tblAllocatedUsers.Select(@"UserId='" + vUserId2 + @"'");//AllUser NotIn AlloCatedList
                                     if (dr4.Length == 0)
                                         PendingUsers.Rows.Add(vUserId2, iAdultStatus);
 
@@ -607,22 +607,22 @@ namespace TableChairsMaster
                             var iAdultStaurs = Convert.ToInt32(dr["AdultStatus"]);
                             int vGuestIdTemp=0;
                             int TypeId=0;
-                            var tblGuestIdList2 = ocGuestNew.GetGuestIdAndType(vUserId1);
-                            if (tblGuestIdList2 == null)
+                            var tblGuestIdList = ocGuestNew.GetGuestIdAndType(vUserId1);
+                            if (tblGuestIdList == null)
                             {
                                 if (ocGuestNew.ErrorFlag) throw new Exception(ocGuestNew.ErrorLog);
                             }
 
-                            if (tblGuestIdList2.Rows.Count > 0)
+                            if (tblGuestIdList.Rows.Count > 0)
                             {
-                                foreach (DataRow dr2 in tblGuestIdList2.Rows)
+                                foreach (DataRow dr2 in tblGuestIdList.Rows)
                                 {
                                     vGuestIdTemp = Convert.ToInt32(dr2["GuestId"]);
                                     TypeId = Convert.ToInt32(dr2["GuestType"]);
 
                                 }
                             }
-                            DataRow[] dr3 = list1.Select(@"UserId='" + vUserId1 + @"'");//AllUser NotIn AlloCatedList
+                            DataRow[] dr3 = tblAllocatedUsers.Select(@"UserId='" + vUserId1 + @"'");//AllUser NotIn AlloCatedList
                             if (dr3.Length == 0)
                             {
                                 PendingUsers.Rows.Add(vUserId1, iAdultStaurs);
@@ -635,7 +635,7 @@ namespace TableChairsMaster
                                 {
                                     var vUserId2 = Convert.ToInt32(dr2["UserId"]);
                                     var iAdultStatus = Convert.ToInt32(dr2["AdultStatus"]);
-                                    DataRow[] dr4 = list1.Select(@"UserId='" + vUserId2 + @"'");//AllUser NotIn AlloCatedList
+                                    DataRow[] dr4 = tblAllocatedUsers.Select(@"UserId='" + vUserId2 + @"'");//AllUser NotIn AlloCatedList
                                     if (dr4.Length == 0)
                                         PendingUsers.Rows.Add(vUserId2, iAdultStatus);
 
@@ -696,10 +696,10 @@ namespace TableChairsMaster
                 
                 // The id lookup uses the adjusted vNoOfTable, so with Flag 1 it asks for the
                 // incremented count.
-                var res = ocTC.GetEventTableId(vOccId, vTableType, vNoOfTable,0, vCreatedBy, 
+                var vEventTableId = ocTC.GetEventTableId(vOccId, vTableType, vNoOfTable,0, vCreatedBy, 
                     local, vEventId, GroupId);
                 
-                if (res == 0)
+                if (vEventTableId == 0)
                 {
                     if (ocTC.ErrorFlag) throw new Exception(ocTC.ErrorLog);
                 }
@@ -712,13 +712,13 @@ namespace TableChairsMaster
                         string TableName = string.Join("_", aTablenoOfchairs, 0, aTablenoOfchairs.Length - 1);
                         int cNoOfChairs = Convert.ToInt32(aTablenoOfchairs[aTablenoOfchairs.Length - 1]);
 
-                        var result = ocTC.StoreTableMaster(res, TableName, vEventId, cNoOfChairs, vCreatedBy, local,vTableType);
+                        var result = ocTC.StoreTableMaster(vEventTableId, TableName, vEventId, cNoOfChairs, vCreatedBy, local,vTableType);
 
                         if (!result)
                         {
                             throw new Exception(ocTC.ErrorLog);
                         }
-                        var vTableId = ocTC.GetTableMasterId(res, TableName, vEventId, cNoOfChairs, vCreatedBy,
+                        var vTableId = ocTC.GetTableMasterId(vEventTableId, TableName, vEventId, cNoOfChairs, vCreatedBy,
                                                     local, vTableType);
                         if (vTableId == 0)
                         {
@@ -727,11 +727,11 @@ namespace TableChairsMaster
                         //Table add rows
                         tblTableId.Rows.Add(vTableId);
 
-                        for (int iii = 1; iii <= cNoOfChairs; iii++)
+                        for (int vChairNo = 1; vChairNo <= cNoOfChairs; vChairNo++)
                         {
                             // Each chair is stored with 0 in the guest position and its seat
                             // number, from 1 to cNoOfChairs.
-                            var result1 = ocEM.StoreTableChairs(vTableId, 0, iii);
+                            var result1 = ocEM.StoreTableChairs(vTableId, 0, vChairNo);
                             if (!result1)
                             {
                                 throw new Exception(ocEM.ErrorLog);
@@ -879,16 +879,16 @@ namespace TableChairsMaster
 
                             // Flag 1 extends the existing occasion record instead of storing a new
                             // set of tables.
-                            DataTable TableIds1 = StoreOccAndGroupWiseTable(vOccId, vTableType,vNoOfTable, vUserId, 
+                            DataTable NewTableIds = StoreOccAndGroupWiseTable(vOccId, vTableType,vNoOfTable, vUserId, 
                                 vEventId, GroupId, aTableInfo, 0, 1);
-                            if (TableIds1 == null)
+                            if (NewTableIds == null)
                             {
                                 if (ErrorFlag) throw new Exception(ErrorLog);
                             }
 
-                            if (TableIds1.Rows.Count > 0) 
+                            if (NewTableIds.Rows.Count > 0) 
                             { 
-                                var res = UpdateAssignChairToGuest(TableIds1, tblFinalList, vUserId, vOccId, vTableType,
+                                var res = UpdateAssignChairToGuest(NewTableIds, tblFinalList, vUserId, vOccId, vTableType,
                              vNoOfTable, vEventId, GroupId, aTableInfo, i, NoOfChair);
                                 if (!res)
                                 {

@@ -317,8 +317,8 @@ namespace TableChairsMaster
         }
 
         /// <summary>
-        /// Despite the local variable name, the value returned is a chair id taken from
-        /// sp_GetTop1ChairIdByTableId. A result of 0 means either no row or failure.
+        /// Returns a chair id taken from sp_GetTop1ChairIdByTableId. A result of 0 means either no
+        /// row or failure.
         /// </summary>
         public Int32 GetChairIdByTableId(int vTableId)
         {
@@ -333,9 +333,9 @@ namespace TableChairsMaster
                 param[0] = new SqlParameter("@TableId", SqlDbType.BigInt);
                 param[0].Value = vTableId;
 
-                Int32 Count = Convert.ToInt32(ocSql.ExecuteScalar(ocSql.connString(), CommandType.StoredProcedure, cSqlStmt, param));
+                Int32 ChairId = Convert.ToInt32(ocSql.ExecuteScalar(ocSql.connString(), CommandType.StoredProcedure, cSqlStmt, param));
 
-                return Count;
+                return ChairId;
             }
             catch (Exception ex)
             {
@@ -2193,9 +2193,9 @@ namespace TableChairsMaster
                 param[1].Value = vEventId;
 
 
-                Int32 Count = Convert.ToInt32(ocSql.ExecuteScalar(ocSql.connString(), CommandType.StoredProcedure, cSqlStmt, param));
+                Int32 RoleId = Convert.ToInt32(ocSql.ExecuteScalar(ocSql.connString(), CommandType.StoredProcedure, cSqlStmt, param));
 
-                return Count;
+                return RoleId;
             }
             catch (Exception ex)
             {
@@ -2445,7 +2445,7 @@ namespace TableChairsMaster
         /// Only the presence of rows matters. Any row means true, and no rows or a failure both
         /// mean false, so check ErrorFlag to tell those apart.
         /// </summary>
-        public Boolean CheckUserMyGuestOrComp(int vGserId, int vEventId, int vUserId)
+        public Boolean CheckUserMyGuestOrComp(int vGuestId, int vEventId, int vUserId)
         {
             SqlConnection conn = null;
             try
@@ -2456,7 +2456,7 @@ namespace TableChairsMaster
                 SqlParameter[] vParam = new SqlParameter[3];
 
                 vParam[0] = new SqlParameter("@GuestId", SqlDbType.BigInt);
-                vParam[0].Value = vGserId;
+                vParam[0].Value = vGuestId;
 
                 vParam[1] = new SqlParameter("@EventId", SqlDbType.BigInt);
                 vParam[1].Value = vEventId;
@@ -2812,9 +2812,9 @@ namespace TableChairsMaster
                 param[1].Value = vGroupName;
 
 
-                Int32 Count = Convert.ToInt32(ocSql.ExecuteScalar(ocSql.connString(), CommandType.StoredProcedure, cSqlStmt, param));
+                Int32 GroupId = Convert.ToInt32(ocSql.ExecuteScalar(ocSql.connString(), CommandType.StoredProcedure, cSqlStmt, param));
 
-                return Count;
+                return GroupId;
 
             }
             catch (Exception ex)

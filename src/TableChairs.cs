@@ -172,15 +172,15 @@ namespace TableChairsMaster
             try
             {
                 ClearErrors();
-                string vCnt = ocTCDB.GetGroupName(vGroupId, vEventId);
-                if (vCnt == "")
+                string vGroupName = ocTCDB.GetGroupName(vGroupId, vEventId);
+                if (vGroupName == "")
                 {
                     if (ocTCDB.ErrorFlag)
                     {
                         throw new Exception(ocTCDB.ErrorLog);
                     }
                 }
-                return vCnt;
+                return vGroupName;
             }
             catch (Exception e)
             {
@@ -226,15 +226,15 @@ namespace TableChairsMaster
                 ClearErrors();
                 // A result of 0 is ambiguous: it is either "no chair found" or a failure, and only
                 // ocTCDB.ErrorFlag tells the two apart.
-                int vCnt = ocTCDB.GetChairIdByTableId(vTableId);
-                if (vCnt == 0)
+                int vChairId = ocTCDB.GetChairIdByTableId(vTableId);
+                if (vChairId == 0)
                 {
                     if (ocTCDB.ErrorFlag)
                     {
                         throw new Exception(ocTCDB.ErrorLog);
                     }
                 }
-                return vCnt;
+                return vChairId;
             }
             catch (Exception e)
             {
@@ -628,15 +628,15 @@ namespace TableChairsMaster
             try
             {
                 ClearErrors();
-                string vGetChairNo = ocTCDB.GetChairNo(vChairId);
-                if (vGetChairNo == string.Empty)
+                string vChairNo = ocTCDB.GetChairNo(vChairId);
+                if (vChairNo == string.Empty)
                 {
                     if (ocTCDB.ErrorFlag)
                     {
                         throw new Exception(ocTCDB.ErrorLog);
                     }
                 }
-                return vGetChairNo;
+                return vChairNo;
             }
             catch (Exception ex)
             {
@@ -746,12 +746,12 @@ namespace TableChairsMaster
                 return null;
             }
         }
-        public DataTable GetUserGroupAccess(int vTableId,int eventid)
+        public DataTable GetUserGroupAccess(int vUserId,int eventid)
         {
             try
             {
                 ClearErrors();
-                DataTable dt = ocTCDB.GetUserGroupAccess(vTableId, eventid);
+                DataTable dt = ocTCDB.GetUserGroupAccess(vUserId, eventid);
                 if (dt == null)
                 {
                     throw new Exception(ocTCDB.ErrorLog);
@@ -1139,16 +1139,14 @@ namespace TableChairsMaster
         }
 
         /// <summary>
-        /// A false result can mean "no" or "failed"; only ErrorFlag tells them apart. The first
-        /// parameter is named vGserId as written and is passed through as the first helper
-        /// argument.
+        /// A false result can mean "no" or "failed"; only ErrorFlag tells them apart.
         /// </summary>
-        public bool CheckUserMyGuestOrComp(int vGserId, int vEventId,int vUserId)
+        public bool CheckUserMyGuestOrComp(int vGuestId, int vEventId,int vUserId)
         {
             try
             {
                 ClearErrors();
-                bool vResult = ocTCDB.CheckUserMyGuestOrComp(vGserId, vEventId,vUserId);
+                bool vResult = ocTCDB.CheckUserMyGuestOrComp(vGuestId, vEventId,vUserId);
                 if (!vResult)
                 {
                     if (ocTCDB.ErrorFlag)
