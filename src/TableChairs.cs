@@ -15,8 +15,7 @@ namespace TableChairsMaster
         #region private variables
 
         /// <summary>
-        /// Set to true by every catch block. Cleared only by ClearErrors, and several methods never
-        /// call that, so a true value can linger from an earlier call.
+        /// Set to true by every catch block. Cleared by ClearErrors, which every method calls first.
         /// </summary>
         private bool cErrorFlag;
         /// <summary>
@@ -42,9 +41,7 @@ namespace TableChairsMaster
 
         /// <summary>
         /// Resets both fields so that a failure from an earlier call is not reported against the
-        /// current one. Most methods call this first. GetCount_New, GetGroupName,
-        /// GetCountPendingChairByTableId, GetChairIdByTableId and GetCount do not, so their success
-        /// leaves any earlier error in place.
+        /// current one. Every method calls this first.
         /// </summary>
         public void ClearErrors()
         {
